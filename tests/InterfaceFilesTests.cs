@@ -12,11 +12,6 @@ namespace PribeLio.Tests
         private static readonly string Folder = JSONConfig.GetFenmeNoMediaFolder();
         private static readonly string[] Files = { "Kiaro.dat", "Kiaro!_1.dat", "Kiaro!_2.dat" };
 
-        private static List<Printer> UserChoosesFast1B()
-        {
-            return JSONConfig.ParseJsonConfigString($"[{{'printer':'Kiaro!','mediaType':[{{'type':1,'fast':[{Profile("fast1B", 2)}]}}]}}]");
-        }
-
         private static void Remove()
         {
             foreach (string file in Files)

@@ -177,9 +177,8 @@ namespace PribeLio.Tests
             string path = TempFile(Interface());
             Printer interfacePrinter = JSONConfig.ParseJsonInterfaceString(path, "Kiaro!");
             File.Delete(path);
-            var user = JSONConfig.ParseJsonConfigString($"[{{'printer':'Kiaro!','mediaType':[{{'type':1,'fast':[{Profile("fast1B", 2)}]}}]}}]");
 
-            Printer merged = JSONConfig.MergeUserConfigPrinterIntoInterfacePrinter(interfacePrinter, JSONConfig.FindPrinter(Utility(), "Kiaro!"), user[0]);
+            Printer merged = JSONConfig.MergeUserConfigPrinterIntoInterfacePrinter(interfacePrinter, JSONConfig.FindPrinter(Utility(), "Kiaro!"), UserChoosesFast1B()[0]);
             var media1 = (KiaroMedia)merged.mediaType[0];
             var media2 = (KiaroMedia)merged.mediaType[1];
             Assert.Equal(new[] { "best1A", "fast1B", "econ1A", "ibest+1", "ifast+1", "iecon+1" },

@@ -30,6 +30,12 @@ namespace PribeLio.Tests
             return JSONConfig.ParseJsonConfigString($"[{{'printer':'Kiaro!','mediaType':[{string.Join(",", media)}]}}]");
         }
 
+        // A user's configuration choosing the non-default "fast1B" for media type 1 of "Kiaro!"
+        public static List<Printer> UserChoosesFast1B()
+        {
+            return JSONConfig.ParseJsonConfigString($"[{{'printer':'Kiaro!','mediaType':[{{'type':1,'fast':[{Profile("fast1B", 2)}]}}]}}]");
+        }
+
         // An interface file's text: media types 1 and 2, each slot holding "i<slot><type>" (values 3)
         public static string Interface()
         {
