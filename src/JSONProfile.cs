@@ -543,8 +543,7 @@ namespace PribeLio
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
-                // Returning null makes ApplyUserConfigurationFileToInterfaceFiles throw when it
-                // dereferences the result.
+                // ApplyUserConfigurationFileToInterfaceFiles returns false on null.
                 return null;
             }
 
@@ -637,13 +636,17 @@ namespace PribeLio
                 filename += dictInterfaceFiles[key];
 
                 Printer interfacePrinter = ParseJsonInterfaceString(filename, key);
+                if (interfacePrinter == null)
+                {
+                    return false;
+                }
                 Printer newPrinter = MergeUserConfigPrinterIntoInterfacePrinter(interfacePrinter, utilityPrinter, userPrinter);
 
-                // The JSON interface file is written even if the .dat write below fails; failures
-                // here are only written to the console.
-                WritePrinterToInterfaceFile(filename, newPrinter);
+                // The .dat files are written even if the JSON interface file write fails; either
+                // failure makes the result false.
+                bool bWritten = WritePrinterToInterfaceFile(filename, newPrinter);
 
-                bSuccess = INIConfig.WritePrinterToInterfaceDatFiles(newPrinter);
+                bSuccess = INIConfig.WritePrinterToInterfaceDatFiles(newPrinter) && bWritten;
                 if (!bSuccess)
                 {
                     // The first failure stops the loop, and that false is returned; with no keys
@@ -713,7 +716,7 @@ namespace PribeLio
         // Write printer configuration in JSON format into an interface file.
         // Kiaro only has one media type per orientation. We don't write different profiles.
         //
-        public static void WritePrinterToInterfaceFile(string InterfaceFilePath, Printer InterfacePrinter)
+        public static bool WritePrinterToInterfaceFile(string InterfaceFilePath, Printer InterfacePrinter)
         {
             // Every element must be a KiaroMedia with all six profiles set, or the cast or
             // CreateJObjectFromKiaroProfile throws.
@@ -766,11 +769,12 @@ namespace PribeLio
                 }
                 catch (Exception ex)
                 {
-                    // Serialisation and write errors are only logged; the caller cannot tell the
-                    // write failed.
+                    // Serialisation and write errors are logged and reported as false.
                     Console.Write(ex.Message);
+                    return false;
                 }
             }
+            return true;
         }
 
         // Create a profile JObject from a KiaroProfile object

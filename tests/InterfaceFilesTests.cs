@@ -58,8 +58,12 @@ namespace PribeLio.Tests
         }
 
         [Fact]
-        public void ApplyFailsWhenADatFileCannotBeWritten()
+        public void ApplyFailsWhenAFileCannotBeReadOrWritten()
         {
+            Remove();
+            Assert.False(JSONConfig.ApplyUserConfigurationFileToInterfaceFiles(UserChoosesFast1B(), Utility()));
+            Assert.False(File.Exists(Folder + "Kiaro!_1.dat"));
+
             File.WriteAllText(Folder + "Kiaro.dat", Interface());
             Directory.CreateDirectory(Folder + "Kiaro!_2.dat");
             try
