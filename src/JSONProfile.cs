@@ -350,9 +350,9 @@ namespace PribeLio
             {
                 // ISO-8859-1 maps every byte to one character, so any byte sequence reads without
                 // decoding errors.
-                StreamReader socket = new StreamReader(sFileName, Encoding.GetEncoding("iso-8859-1"));
-                jsonString = socket.ReadToEnd();
-                socket.Close();
+                StreamReader reader = new StreamReader(sFileName, Encoding.GetEncoding("iso-8859-1"));
+                jsonString = reader.ReadToEnd();
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -374,9 +374,9 @@ namespace PribeLio
             try
             {
                 // Closing the reader also closes the caller's stream.
-                StreamReader socket = new StreamReader(sFileStream, Encoding.GetEncoding("iso-8859-1"));
-                jsonString = socket.ReadToEnd();
-                socket.Close();
+                StreamReader reader = new StreamReader(sFileStream, Encoding.GetEncoding("iso-8859-1"));
+                jsonString = reader.ReadToEnd();
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -530,15 +530,15 @@ namespace PribeLio
         public static Printer ParseJsonInterfaceString(string sFileName, string PrinterModel)
         {
             String jsonString;
-            StreamReader socket;
+            StreamReader reader;
 
             try
             {
                 // This format stores one profile object per slot and uses hyphenated keys such as
                 // "name-en" and "best+", unlike the config format's underscores and lists.
-                socket = new StreamReader(sFileName, Encoding.GetEncoding("iso-8859-1"));
-                jsonString = socket.ReadToEnd();
-                socket.Close();
+                reader = new StreamReader(sFileName, Encoding.GetEncoding("iso-8859-1"));
+                jsonString = reader.ReadToEnd();
+                reader.Close();
             }
             catch (Exception ex)
             {
