@@ -783,16 +783,14 @@ namespace PribeLio
         {
             JObject jProfile = new JObject();
             jProfile.Add("profile", profile.profile);
-            // The byte is widened because JObject.Add has no byte overload that maps to a JSON
-            // number; the value still stays in 0 to 255.
-            jProfile.Add("plainCyan", (UInt16)profile.plainCyan);
-            jProfile.Add("plainMagenta", (UInt16)profile.plainMagenta);
-            jProfile.Add("plainYellow", (UInt16)profile.plainYellow);
-            jProfile.Add("plainBlack", (UInt16)profile.plainBlack);
-            jProfile.Add("pluralCyan", (UInt16)profile.pluralCyan);
-            jProfile.Add("pluralMagenta", (UInt16)profile.pluralMagenta);
-            jProfile.Add("pluralYellow", (UInt16)profile.pluralYellow);
-            jProfile.Add("pluralBlack", (UInt16)profile.pluralBlack);
+            jProfile.Add("plainCyan", profile.plainCyan);
+            jProfile.Add("plainMagenta", profile.plainMagenta);
+            jProfile.Add("plainYellow", profile.plainYellow);
+            jProfile.Add("plainBlack", profile.plainBlack);
+            jProfile.Add("pluralCyan", profile.pluralCyan);
+            jProfile.Add("pluralMagenta", profile.pluralMagenta);
+            jProfile.Add("pluralYellow", profile.pluralYellow);
+            jProfile.Add("pluralBlack", profile.pluralBlack);
 
             return jProfile;
         }
