@@ -801,8 +801,7 @@ namespace PribeLio
         {
             // Names are compared with case-sensitive Equals; an entry whose name is null throws
             // NullReferenceException.
-            Printer sPrinter = list.Find(delegate(Printer pr) { return pr.printer.Equals(printer); });
-            return sPrinter;
+            return list.Find(delegate(Printer pr) { return pr.printer.Equals(printer); });
         }
 
         // Find a media object in a list based on a media type
@@ -810,16 +809,14 @@ namespace PribeLio
         public static Media FindMedia(List<Media> list, int type)
         {
             // The first media with the type wins; later duplicates are never found.
-            Media sMedia = list.Find(delegate(Media me) { return (me.type == type); });
-            return sMedia;
+            return list.Find(delegate(Media me) { return (me.type == type); });
         }
 
         // Find a profile object in a list based on a profile name
         //
         public static Profile FindProfile(List<Profile> list, string profilename)
         {
-            Profile sProfile = list.Find(delegate (Profile pr) { return pr.profile.Equals(profilename); });
-            return sProfile;
+            return list.Find(delegate (Profile pr) { return pr.profile.Equals(profilename); });
         }
 
         // Find a kiaro profile object in a list base on a profile name
@@ -827,8 +824,7 @@ namespace PribeLio
         public static KiaroProfile FindKiaroProfile(List<KiaroProfile> list, string profilename)
         {
             // The first match is returned; an entry whose profile name is null throws.
-            KiaroProfile sProfile = list.Find(delegate (KiaroProfile pr) { return pr.profile.Equals(profilename); });
-            return sProfile;
+            return list.Find(delegate (KiaroProfile pr) { return pr.profile.Equals(profilename); });
         }
 
         // Looks up current profile associated with a media type using the configuration
