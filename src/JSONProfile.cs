@@ -723,7 +723,7 @@ namespace PribeLio
             JArray jArray = new JArray();
 
             // Convert the Printer's media types and profiles into a hierarchical 
-            // Newton Soft JSON hierarchical list and write them out using the Newton Soft library
+            // Newtonsoft JSON hierarchical list and write them out using the Newtonsoft.Json library
             //
 
             foreach (KiaroMedia mediaType in InterfacePrinter.mediaType)
@@ -898,8 +898,7 @@ namespace PribeLio
             string profileFilepath = JSONConfig.GetFenmeNoMediaFolder();
             profileFilepath += profile.profile;
 
-            // 255 is the capacity passed to the native call; longer names depend on that call's
-            // handling.
+            // 255 is only the starting capacity; a longer name is appended in full.
             StringBuilder sb = new StringBuilder(255);
 
 
